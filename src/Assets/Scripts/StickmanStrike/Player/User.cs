@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Scripts.StickmanStrike.Player
+{
+    /// <summary>
+    /// Marker subclass of Player with no behaviour of its own.
+    /// </summary>
+    public class User : global::StickmanStrike.Player.Player
+    {
+    }
+}

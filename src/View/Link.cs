@@ -1,0 +1,25 @@
+using MessageSystem;
+using UnityEngine;
+using UnityEngine.UI;
+using Model;
+using Controller;
+using UnityEngine.Animations;
+using View.Avatar;
+using View.Fractured;
+
+namespace View
+{
+    public class Link : MonoBehaviour
+    {
+        /// <summary>
+        /// Start and Update do nothing.
+        /// </summary>
+        void Start()
+        {
+        }
+
+        void Update()
+        {
+        }
+    }
+}
