@@ -29,7 +29,7 @@ public class Map : MessageSystem.MessagingBehaviour
     {
         switch (e)
         {
-            case Controller.Game.Event.LocationChange:
+            case Controller.Game.Event.LocationChanged:
                 {
                     Setup();
                     break;
@@ -44,7 +44,7 @@ public class Map : MessageSystem.MessagingBehaviour
     public void Setup()
     {
         if (Panel == null || CellPrefab == null) return;
-        if (Model.Game.instance == null || Model.Game.instance.State == Model.Game.GameState.Pause) return;
+        if (Model.Game.instance == null || Model.Game.instance.State == Model.Game.GameState.Init) return;
         var sectors = Controller.Game.Instance.GameModel.Map.Sectors.OrderBy(s => s.id).ToList();
 
         // Cells are only added here, so the pool keeps the largest count seen.

@@ -39,9 +39,9 @@ public static class MessageMenagerUsages {
         MessageSystem.MessageManager.Subscribe<Pad>(c => { });
         MessageSystem.MessageManager.Unsubscribe<Pad>(c => { });
 
-        MessageSystem.MessageManager.CreateDelegate<InventoryItem>(new InventoryItem(), MessageSystem.MessageManager.SubscribeMethod());
-        MessageSystem.MessageManager.Subscribe<InventoryItem>(c => { });
-        MessageSystem.MessageManager.Unsubscribe<InventoryItem>(c => { });
+        MessageSystem.MessageManager.CreateDelegate<UI.InventoryItem>(new UI.InventoryItem(), MessageSystem.MessageManager.SubscribeMethod());
+        MessageSystem.MessageManager.Subscribe<UI.InventoryItem>(c => { });
+        MessageSystem.MessageManager.Unsubscribe<UI.InventoryItem>(c => { });
 
         MessageSystem.MessageManager.CreateDelegate<Model.Inventory>(new Model.Inventory(), MessageSystem.MessageManager.SubscribeMethod());
         MessageSystem.MessageManager.Subscribe<Model.Inventory>(c => { });

@@ -47,12 +47,12 @@ public class VirtualJoystick : MonoBehaviour, IDragHandler, IPointerUpHandler, I
             if (!isRightJoystick)
             {
                 // Rounding snaps each axis to -1, 0 or 1, so small drags under 0.5 read as no
-                // input. The y taken here is always 0, because the vertical value is stored in z.
-                pController.InputMobileVectorMove = new Vector2(Mathf.RoundToInt(inputVector.x), Mathf.RoundToInt(inputVector.y));
+                // input.
+                pController.InputMobileVectorMove = new Vector2(Mathf.RoundToInt(inputVector.x), Mathf.RoundToInt(inputVector.z));
             }
             else
             {
-                pController.InputMobileVectorAttack = new Vector2(Mathf.RoundToInt(inputVector.x), Mathf.RoundToInt(inputVector.y));
+                pController.InputMobileVectorAttack = new Vector2(Mathf.RoundToInt(inputVector.x), Mathf.RoundToInt(inputVector.z));
             }
         }
     }

@@ -275,7 +275,7 @@ namespace Model {
         }
 
         public void PickupNearestLoot() {
-            var boxes = Game.instance.lootboxes.Where(l => l.type == LootBox.Type.Default && l.sector == sector);
+            var boxes = Game.instance.lootboxes.Where(l => l.type == LootBox.Type.Loot && l.sector == sector);
             // Only default loot boxes in the same sector are considered, in any room, nearest by
             // position. Only the first item is taken.
             var lootbox = boxes.OrderBy(l => Mathf.Abs(l.position - position)).FirstOrDefault();
@@ -412,7 +412,7 @@ namespace Model {
             Changed();
         }
 
-        public void ChangeSector(int sector, float position) {
+        public void ChangeSector(int sector, float position = 0.5f) {
             this.sector = sector;
             this.position = position;
 

@@ -229,7 +229,7 @@ namespace Model
                 State = GameState.Over;
                 MessageManager.Dispatch(AchievementsManager.TrackedEvent.RoundPlay);
                 MessageManager.Dispatch(character.isPlayer
-                    ? AchievementsManager.TrackedEvent.RoundLose
+                    ? AchievementsManager.TrackedEvent.Die
                     : AchievementsManager.TrackedEvent.RoundWin);
                 MessageManager.Dispatch(this);
             }

@@ -25,7 +25,7 @@ namespace Model
         /// Merges into the stack with the same type and weapon type; a new stack starts at 0 and
         /// marked dropped.
         /// </summary>
-        public void PutItem(InventoryItem item, Inventory otherInventory)
+        public void PutItem(InventoryItem item, Inventory otherInventory = null)
         {
             var i = items.Find(o => o.type == item.type && o.weaponType == item.weaponType);
             if (i == null)

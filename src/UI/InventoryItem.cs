@@ -16,8 +16,8 @@ namespace UI {
 
         public void SetItem(Model.InventoryItem item) {
             icon.sprite = item.Icon();
-            // Random items show no count; others show e.g. "X 3".
-            if (item.type == Model.InventoryItem.Type.Random) {
+            // Weapons show no count; others show e.g. "X 3".
+            if (item.type == Model.InventoryItem.Type.Weapon) {
                 text.text = string.Empty;
             }
             else {

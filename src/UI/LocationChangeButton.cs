@@ -29,7 +29,7 @@ namespace UI
         [MessageSystem.Subscribe]
         public void OnLocationChange(Controller.Game.Event e)
         {
-            if (e == Controller.Game.Event.LocationChange)
+            if (e == Controller.Game.Event.LocationChanged)
             {
                 Setup();
             }
@@ -122,12 +122,7 @@ namespace UI
             if (map != null && player != null)
             {
                 var sector = map.Sectors.Find(s => s.id == player.sector);
-                // ConnectedSectors is read as index 0 east, 1 west, 2 north and 3 south, matching
-                // the id offsets beside each check.
-                if (map.ConnectedSectors(sector)[1]) NextSectors.Add(map.Sectors.Find(s => s.id == sector.id - 1));
-                if (map.ConnectedSectors(sector)[0]) NextSectors.Add(map.Sectors.Find(s => s.id == sector.id + 1));
-                if (map.ConnectedSectors(sector)[2]) NextSectors.Add(map.Sectors.Find(s => s.id == sector.id - Model.Map.ColumnCount));
-                if (map.ConnectedSectors(sector)[3]) NextSectors.Add(map.Sectors.Find(s => s.id == sector.id + Model.Map.ColumnCount));
+                NextSectors.AddRange(map.ConnectedSectors(sector));
             }
         }
     }

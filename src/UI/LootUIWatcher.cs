@@ -53,7 +53,7 @@ namespace UI
         [MessageSystem.Subscribe]
         public void OnLocationChange(Controller.Game.Event e)
         {
-            if (e == Controller.Game.Event.LocationChange)
+            if (e == Controller.Game.Event.LocationChanged)
             {
                 var player = FindObjectsOfType<View.Character>().ToList().Find(c => c.isPlayer);
                 Player = player != null ? player.transform : null;
@@ -78,7 +78,7 @@ namespace UI
             }
 
             var AvailableBoxes = LootBoxes.Where(
-                    lootBox => lootBox.lootbox.type == Lootbox.Type.TreasureBox &&
+                    lootBox => lootBox.lootbox.type == LootBox.Type.Chest &&
                     Math.Abs(lootBox.transform.position.x - Player.position.x) <= Distance
                 ).ToList();
 

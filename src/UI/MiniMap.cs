@@ -23,7 +23,7 @@ namespace UI
         {
             switch (e)
             {
-                case Controller.Game.Event.LocationChange:
+                case Controller.Game.Event.LocationChanged:
                     {
                         Setup();
                         break; 
@@ -42,7 +42,7 @@ namespace UI
 
         public void Setup()
         {
-            if (Controller.Game.Instance.GameModel == null || Controller.Game.Instance.GameModel.State == Model.Game.GameState.Pause) return;
+            if (Controller.Game.Instance.GameModel == null || Controller.Game.Instance.GameModel.State == Model.Game.GameState.Init) return;
             var current = Controller.Game.Instance.GameModel.Map.Sectors.Find(s => s.Id() == Controller.Game.Instance.Player().sector);
             if (Content != null)
             {

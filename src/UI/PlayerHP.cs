@@ -1,4 +1,4 @@
-using LocalUtils;
+using static LocalUtils;
 using MessageSystem;
 using Model;
 

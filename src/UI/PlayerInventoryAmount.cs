@@ -1,4 +1,4 @@
-using LocalUtils;
+using static LocalUtils;
 using MessageSystem;
 using Model;
 
@@ -6,7 +6,7 @@ namespace UI
 {
 	public class PlayerInventoryAmount : MessagingBehaviour
 	{
-		public InventoryItem.Type Type;
+		public Model.InventoryItem.Type Type;
 		public Weapon.WeaponType WeaponType;
 		public bool RegardWeaponType;
 		public UnityEventString OnChange;

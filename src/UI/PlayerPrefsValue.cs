@@ -1,5 +1,5 @@
 using UnityEngine;
-using LocalUtils;
+using static LocalUtils;
 
 namespace UI
 {

@@ -20,7 +20,7 @@ namespace UI
         [MessageSystem.Subscribe]
         public void OnLocationChange(Controller.Game.Event e)
         {
-            if (e == Controller.Game.Event.dayStart)
+            if (e == Controller.Game.Event.LocationChanged)
             {
                 StartCoroutine(TryShow());
             }

@@ -15,7 +15,7 @@ namespace UI
         [Subscribe]
         public void OnLocationChange(Controller.Game.Event e)
         {
-            if (e != Controller.Game.Event.dayStart || Text == null)
+            if (e != Controller.Game.Event.LocationChanged || Text == null)
             {
                 return;
             }

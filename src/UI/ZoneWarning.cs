@@ -11,11 +11,11 @@ namespace UI
 
         void Update()
         {
-            Sector currentSector = Game.Instance.GetCurrentSector();
+            Sector currentSector = Controller.Game.Instance.GetCurrentSector();
 
             float alpha = 0f;
 
-            if (currentSector.state != Sector.State.Safe)
+            if (currentSector.state != Sector.State.Open)
             {
                 // Pulses alpha between 0 and 1 about 0.8 times a second outside safe sectors; safe
                 // sectors keep the text invisible.

@@ -8,7 +8,6 @@ using Model;
 using Controller;
 using UnityEngine.Animations;
 using View.Avatar;
-using View.Fractured;
 
 namespace View
 {
@@ -53,7 +52,7 @@ namespace View
         /// </summary>
         void Start()
         {
-            Game.SetCharacterInfo(
+            Controller.Game.SetCharacterInfo(
                 top.position.y - transform.position.y,
                 headStart.position.y - transform.position.y,
                 weaponOrigin.position.y - transform.position.y);
@@ -289,7 +288,7 @@ namespace View
         /// Fills the shooter's muzzle position into the event for its sender.
         /// </summary>
         [Subscribe]
-        public void OnSyncWeaponOrigin(Game.SyncShooterWeaponOrigin e)
+        public void OnSyncWeaponOrigin(Controller.Game.SyncShooterWeaponOrigin e)
         {
             if (e.shooter == character)
             {

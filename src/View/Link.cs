@@ -5,7 +5,6 @@ using Model;
 using Controller;
 using UnityEngine.Animations;
 using View.Avatar;
-using View.Fractured;
 
 namespace View
 {

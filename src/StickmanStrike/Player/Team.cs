@@ -1,0 +1,8 @@
+namespace StickmanStrike.Player
+{
+    public enum Team
+    {
+        Left,
+        Right,
+    }
+}
