@@ -13,7 +13,7 @@ public static class Play
     public static void Load(string scene)
     {
         Engine.Reset();
-        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "stickman-tests-prefs.json");
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), $"stickman-prefs-{System.Environment.ProcessId}.json");
         PlayerPrefs.DeleteAll();
         Scenes.Register();
         SceneManager.LoadScene(scene);
