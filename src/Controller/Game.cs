@@ -168,6 +168,19 @@ namespace Controller
         }
 
         /// <summary>
+        /// The round's Player controller stops listening with it, so a restarted round's input moves
+        /// its own player once.
+        /// </summary>
+        public override void OnDisable()
+        {
+            base.OnDisable();
+            if (playerController != null)
+            {
+                MessageManager.Bind(playerController, false);
+            }
+        }
+
+        /// <summary>
         /// Returns null when no character is flagged as player.
         /// </summary>
         public Model.Character Player()
