@@ -13,6 +13,7 @@ public static class Play
     public static void Load(string scene)
     {
         Engine.Reset();
+        Random.InitState(1);
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), $"stickman-prefs-{System.Environment.ProcessId}.json");
         PlayerPrefs.DeleteAll();
         Scenes.Register();
