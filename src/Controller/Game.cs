@@ -167,6 +167,15 @@ namespace Controller
             playerController = new Player();
         }
 
+        void OnDestroy()
+        {
+            // The Player is a plain class and stays subscribed: after a Restart it would act too.
+            if (playerController != null)
+            {
+                MessageManager.Bind(playerController, false);
+            }
+        }
+
         /// <summary>
         /// Returns null when no character is flagged as player.
         /// </summary>

@@ -111,7 +111,7 @@ namespace Model {
         public void Heal() {
             var medkits = inventory.items.Find(i => i.type == InventoryItem.Type.Medkit);
 
-            if (medkits == null || medkits.value <= 0) {
+            if (medkits == null || medkits.value <= 0 || isHealing) {
                 return;
             }
 
@@ -275,13 +275,13 @@ namespace Model {
         }
 
         public void PickupNearestLoot() {
-            var boxes = Game.instance.lootboxes.Where(l => l.type == LootBox.Type.Loot && l.sector == sector);
+            var boxes = Game.instance.lootboxes.Where(l => l.type == LootBox.Type.Loot && l.sector == sector && l.inventory.items.Count > 0);
             // Only default loot boxes in the same sector are considered, in any room, nearest by
-            // position. Only the first item is taken.
+            // position, that still hold something. Only the first item is taken out of the box.
             var lootbox = boxes.OrderBy(l => Mathf.Abs(l.position - position)).FirstOrDefault();
 
             if (lootbox != null) {
-                PickupItem(lootbox.inventory.items[0], lootbox.inventory);
+                PickupItem(lootbox.inventory.GetItem(0), lootbox.inventory);
             }
         }
 
@@ -514,6 +514,9 @@ namespace Model {
             lastDamageTime = Time.time;
 
             if (hp <= 0) {
+                // A heal or reload under way would spend what now goes into the chest.
+                InterruptHealing();
+                InterruptReload();
                 deathTime = Time.time;
                 killedBy = damager;
                 // Placement is taken before OnCharacterDie is called.

@@ -64,6 +64,8 @@ namespace UI
         // Update is called once per frame
         void Update()
         {
+            // Looked up every frame: a death stages its chest after the location has loaded.
+            LootBoxes = FindObjectsOfType<View.Lootbox>().ToList();
             if (Player == null || LootBoxes == null || LootBoxes.Count < 1)
             {
                 Setup(false);

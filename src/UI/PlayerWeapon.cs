@@ -41,7 +41,9 @@ namespace UI
                 if (weapon.hasAmmo)
                 {
                     text.gameObject.SetActive(true);
-                    text.text = string.Format("{0} / {1}", player.WeaponAmmoLoaded(), player.WeaponAmmoStored());
+                    // Slot idx's own rounds, not the active slot's.
+                    var ammo = player.inventory.items.Find(i => i.type == Model.InventoryItem.Type.Ammo && i.weaponType == player.Weapons[idx].weaponType);
+                    text.text = string.Format("{0} / {1}", player.Weapons[idx].value, ammo != null ? ammo.value : 0);
                 }
                 else
                 {
