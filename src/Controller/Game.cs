@@ -167,6 +167,15 @@ namespace Controller
             playerController = new Player();
         }
 
+        void OnDestroy()
+        {
+            // The Player is a plain class and stays subscribed: after a Restart it would act too.
+            if (playerController != null)
+            {
+                MessageManager.Bind(playerController, false);
+            }
+        }
+
         /// <summary>
         /// The round's Player controller stops listening with it, so a restarted round's input moves
         /// its own player once.
