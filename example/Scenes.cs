@@ -167,7 +167,7 @@ public static class Scenes
         };
         game.InventoryLimits = new[]
         {
-            new Controller.Game.InventoryLimit {type = Model.InventoryItem.Type.Weapon, limit = 2},
+            new Controller.Game.InventoryLimit {type = Model.InventoryItem.Type.Weapon, limit = 30},
             new Controller.Game.InventoryLimit {type = Model.InventoryItem.Type.Ammo, limit = 90},
             new Controller.Game.InventoryLimit {type = Model.InventoryItem.Type.Medkit, limit = 3},
         };

@@ -165,7 +165,7 @@ public class CombatTests
     [Fact]
     public void TheLethalHitLogsCountsAndLeavesAChestWithTheVictimsThings()
     {
-        var all = Round(false, 0.55f);
+        var all = Round(false, 0.6f);
         var game = Model.Game.instance;
         var (player, victim) = (Armed(all[0]), Armed(all[1], Weapon.WeaponType.Shotgun));
         victim.inventory.PutItem(new InventoryItem(InventoryItem.Type.Medkit));

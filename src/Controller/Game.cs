@@ -167,22 +167,12 @@ namespace Controller
             playerController = new Player();
         }
 
+        /// <summary>
+        /// The round's Player controller, a plain class, stops listening with it, so a restarted
+        /// round's input moves its own player once.
+        /// </summary>
         void OnDestroy()
         {
-            // The Player is a plain class and stays subscribed: after a Restart it would act too.
-            if (playerController != null)
-            {
-                MessageManager.Bind(playerController, false);
-            }
-        }
-
-        /// <summary>
-        /// The round's Player controller stops listening with it, so a restarted round's input moves
-        /// its own player once.
-        /// </summary>
-        public override void OnDisable()
-        {
-            base.OnDisable();
             if (playerController != null)
             {
                 MessageManager.Bind(playerController, false);
