@@ -235,6 +235,7 @@ public static class Scenes
         var compas = Add<Compas>("Compas", hud);
         compas.Texts = new[] {Label("CompasLeft", compas.transform), Label("CompasMiddle", compas.transform), Label("CompasRight", compas.transform)};
         compas.Arrow = Add<Image>("CompasArrow", compas.transform);
+        for (var i = 0; i < 3; i++) compas.Texts[i].rectTransform.anchoredPosition = new Vector2(i * 60 - 60, 0);
         foreach (var side in new[] {LocationBorder.Type.Left, LocationBorder.Type.Right})
         {
             var worldSide = Add<WorldSide>("Side" + side, hud);
@@ -276,7 +277,8 @@ public static class Scenes
         miniMap.Content = MapPanel("MiniMapContent", "MiniSector", miniMap.transform, true).transform as RectTransform;
         // Battle shows the minimap once the location is loaded, when its map can be read.
         miniMap.gameObject.SetActive(false);
-        screen.notForRooms = new[] {miniMap.gameObject, compas.gameObject};
+        // The compass stays: hidden, it would miss the LocationChanged that brings it back.
+        screen.notForRooms = new[] {miniMap.gameObject};
         screen.PauseScreen = Obj("PauseScreen", hud);
         Label("Paused", screen.PauseScreen.transform, "Paused");
         Add<BattleUIAction>("Resume", screen.PauseScreen.transform).type = UI.Battle.Event.TogglePause;

@@ -32,6 +32,7 @@ namespace UI
             if (e == Controller.Game.Event.LocationChanged)
             {
                 Setup();
+                if (Player != null) OnCharacterChanged(Player.character);
             }
         }
 
