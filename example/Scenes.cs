@@ -72,12 +72,13 @@ public static class Scenes
         user.FlagOptions = Enumerable.Range(0, 4).Select(i => Blank("Flag" + i)).ToList();
         Add<AchievementsManager>("AchievementsManager");
         Add<LeaderboardsManager>("LeaderboardsManager");
-        Add<ADS.AdsManager>("AdsManager");
         Add<IAP.AdsWatcher>("AdsWatcher").window = Prefab<AdsCancelWindow>("AdsWindow", w =>
         {
             w.enWindow = Label("AdsWindowText", w.transform, "Tired of ads? Remove them in the shop.").gameObject;
             Button("CloseAdsWindow", w.transform, w.Close);
         }).gameObject;
+        // After AdsWatcher, whose Start must have run when AdsManager asks whether ads are disabled.
+        Add<ADS.AdsManager>("AdsManager");
 
         var canvas = Obj("Menu").transform;
         var nick = Label("Nick", canvas);
