@@ -322,8 +322,13 @@ public static class Scenes
             star.value = i + 1;
             window.Stars[i] = Label("StarOn", star.transform, "*").gameObject;
         }
-        Add<RateUsAction>("Rate", window.RatePanel.transform).type = RateUsAction.Type.Rate;
-        Add<RateUsAction>("Close", window.RatePanel.transform).type = RateUsAction.Type.Close;
+        foreach (var type in new[] {RateUsAction.Type.Rate, RateUsAction.Type.Close})
+        {
+            // Buttons, not stars: a press must not act before the click does it again.
+            var button = Add<RateUsAction>(type.ToString(), window.RatePanel.transform);
+            button.type = type;
+            button.ClickOnly = true;
+        }
         window.ThankYouPanel = Label("Thanks", window.transform, "Thank you!").gameObject;
         window.ThankYouPanel.SetActive(false);
     }
