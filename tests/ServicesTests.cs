@@ -189,22 +189,22 @@ public class ServicesTests
         model.Characters.Where(c => !c.isPlayer && c.sector > 11).ToList().ForEach(c => c.sector = 0);
         var bot = model.CharactersAlive.First(c => !c.isPlayer);
         bot.sector = 12;
-        // New and safe but within 120 s of the last ad; new and safe; new but not safe; that place
-        // again once the bot has left: already visited.
+        // New and safe but 119 s after the last ad (the check comes 1 s after arrival); new and safe
+        // after 122 s; new but not safe; that place again once the bot has left: already visited.
         var counted = 2;
         foreach (var (sector, shown) in new[] {(14, 0), (13, 1), (12, 0), (12, 0)})
         {
             Engine.Shown.Clear();
+            AdsManager.Instance.lastTimeInterstitialShown = Time.time - (sector == 14 ? 118 : 121);
             if (sector != Player.sector) Player.ChangeSector(sector);
             else
             {
                 bot.sector = 0;
                 MessageManager.Dispatch(Controller.Game.Event.LocationChanged);
             }
-            Engine.Run(1.1f);
+            Engine.Run(1.5f);
             Assert.Equal(shown, Engine.Shown.Count(s => s == "Interstitial ad shown"));
             Assert.Equal(counted += shown, AdsWatcher.Instance.shownTimes);
-            AdsManager.Instance.lastTimeInterstitialShown -= 120;
         }
     }
 
