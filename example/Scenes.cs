@@ -72,12 +72,13 @@ public static class Scenes
         user.FlagOptions = Enumerable.Range(0, 4).Select(i => Blank("Flag" + i)).ToList();
         Add<AchievementsManager>("AchievementsManager");
         Add<LeaderboardsManager>("LeaderboardsManager");
-        Add<ADS.AdsManager>("AdsManager");
         Add<IAP.AdsWatcher>("AdsWatcher").window = Prefab<AdsCancelWindow>("AdsWindow", w =>
         {
             w.enWindow = Label("AdsWindowText", w.transform, "Tired of ads? Remove them in the shop.").gameObject;
             Button("CloseAdsWindow", w.transform, w.Close);
         }).gameObject;
+        // After AdsWatcher, whose Start must have run when AdsManager asks whether ads are disabled.
+        Add<ADS.AdsManager>("AdsManager");
 
         var canvas = Obj("Menu").transform;
         var nick = Label("Nick", canvas);
@@ -323,8 +324,13 @@ public static class Scenes
             star.value = i + 1;
             window.Stars[i] = Label("StarOn", star.transform, "*").gameObject;
         }
-        Add<RateUsAction>("Rate", window.RatePanel.transform).type = RateUsAction.Type.Rate;
-        Add<RateUsAction>("Close", window.RatePanel.transform).type = RateUsAction.Type.Close;
+        foreach (var type in new[] {RateUsAction.Type.Rate, RateUsAction.Type.Close})
+        {
+            // Buttons, not stars: a press must not act before the click does it again.
+            var button = Add<RateUsAction>(type.ToString(), window.RatePanel.transform);
+            button.type = type;
+            button.ClickOnly = true;
+        }
         window.ThankYouPanel = Label("Thanks", window.transform, "Thank you!").gameObject;
         window.ThankYouPanel.SetActive(false);
     }
