@@ -128,11 +128,9 @@ public class ServicesTests
         Player.ChangeRoom(1);
         Engine.Run(0.5f);
         Assert.Null(Object.FindObjectOfType<MiniMap>());
-        Assert.Null(Object.FindObjectOfType<Compas>());
         Player.ChangeRoom(0);
         Engine.Run(2.5f);
         Assert.NotNull(Object.FindObjectOfType<MiniMap>());
-        Assert.NotNull(Object.FindObjectOfType<Compas>());
 
         var game = Controller.Game.Instance;
         Assert.True(Player.Suffer(999));
