@@ -341,7 +341,7 @@ public static class Scenes
         view.Animator = view.gameObject.AddComponent<Animator>();
         var bot = view.gameObject.AddComponent<Bot>();
         bot.ShootRange = 100;
-        bot.MissRadius = 30;
+        bot.MissRadius = 80;
         bot.WeaponStages = new[] {Model.Weapon.WeaponType.Pistol, Model.Weapon.WeaponType.Shotgun, Model.Weapon.WeaponType.Ak,
             Model.Weapon.WeaponType.Sniper, Model.Weapon.WeaponType.Ak};
         view.top = Obj("Top", root, 0, 40).transform;
