@@ -97,7 +97,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public int played;
 
         public void Play() => played++;
@@ -122,7 +121,7 @@ namespace UnityEngine
     /// <summary>A box around its transform, not rotated.</summary>
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         public Vector2 offset;
     }
 

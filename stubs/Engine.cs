@@ -462,7 +462,6 @@ namespace UnityEngine.SceneManagement
 
         public string name => data?.name;
         public bool isLoaded => data != null && Engine.scenes.Contains(data);
-        public bool IsValid() => data != null;
     }
 
     /// <summary>Scenes come from the builders registered with Engine.RegisterScene.</summary>
@@ -497,8 +496,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static Scene GetSceneByName(string name) => new Scene {data = Engine.scenes.FirstOrDefault(s => s.name == name)};
-
-        public static Scene GetActiveScene() => new Scene {data = Engine.activeScene};
 
         public static bool SetActiveScene(Scene scene)
         {

@@ -256,18 +256,6 @@ namespace UnityEngine
             m_Parent.children.Insert(0, this);
         }
 
-        /// <summary>A child by name, or a path of names split by '/'.</summary>
-        public Transform Find(string path)
-        {
-            var t = this;
-            foreach (var part in path.Split('/'))
-            {
-                t = t.children.FirstOrDefault(c => c.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-
         public Vector3 position
         {
             get => m_Parent == null ? localPosition : m_Parent.TransformPoint(localPosition);

@@ -128,11 +128,6 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header)
