@@ -264,7 +264,7 @@ public class InventoryTests
         Assert.Equal(90, Stock(p, Item.Type.Ammo, W.Ak).value);
         Assert.Equal(new[] {"Ammo 10", "Medkit 1", "Weapon 5"},
             box.inventory.items.Select(i => i.type + " " + i.value).OrderBy(s => s));
-        Assert.True(Object.FindObjectsOfType<Text>().Any(t => t.name == "LootPrompt"));
+        Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.name == "LootPrompt");
 
         p.PickupItem(new Item(Item.Type.Medkit), null);
         Assert.Equal(3, Stock(p, Item.Type.Medkit).value);
