@@ -37,6 +37,8 @@ public class InventoryTests
         box.inventory.items.AddRange(items);
         Model.Game.instance.lootboxes.Add(box);
         View.Location.Instance.StageLootBox(box);
+        // Found as a location load finds its boxes.
+        Object.FindObjectOfType<UI.LootUIWatcher>().OnLocationChange(Controller.Game.Event.LocationChanged);
         Engine.Frame();
         return box;
     }

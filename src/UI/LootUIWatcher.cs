@@ -61,11 +61,19 @@ namespace UI
             }
         }
 
+        [MessageSystem.Subscribe]
+        public void OnCharacterChanged(Model.Character c)
+        {
+            // A death stages its chest after the location has loaded.
+            if (!c.IsAlive())
+            {
+                LootBoxes = FindObjectsOfType<View.Lootbox>().ToList();
+            }
+        }
+
         // Update is called once per frame
         void Update()
         {
-            // Looked up every frame: a death stages its chest after the location has loaded.
-            LootBoxes = FindObjectsOfType<View.Lootbox>().ToList();
             if (Player == null || LootBoxes == null || LootBoxes.Count < 1)
             {
                 Setup(false);
