@@ -6,9 +6,9 @@ using UnityEngine;
 public class AdsBannerDisablePanel : MessagingBehaviour {
 
     /// <summary>
-    /// This is an instance field, not static, so each copy sees its own null Instance.
+    /// Static, so a second panel removes itself and one banner is requested.
     /// </summary>
-    public AdsBannerDisablePanel Instance;
+    public static AdsBannerDisablePanel Instance;
 
     public RectTransform Panel;
 

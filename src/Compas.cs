@@ -76,8 +76,8 @@ public class Compas : MessagingBehaviour
             if (left && right)
             {
                 // For example, links at x 0 and 10 with the player at 4 give phase 0.4. If both
-                // sides pick the same link, this divides by zero.
-                float phase = Mathf.Abs(left.transform.position.x - player.position.x) / Mathf.Abs(left.transform.position.x - right.transform.position.x);
+                // sides pick the same link, the arrow stands at the right label, that link's own.
+                float phase = left == right ? 1 : Mathf.Abs(left.transform.position.x - player.position.x) / Mathf.Abs(left.transform.position.x - right.transform.position.x);
 
                 var leftText = Texts[Links.IndexOf(left)];
                 // The right label is taken among active labels only, so with the middle label

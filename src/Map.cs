@@ -54,7 +54,7 @@ public class Map : MessageSystem.MessagingBehaviour
             cells.Add(cell);
         }
 
-        for (var i = 0; i < cells.Count; i++)
+        for (var i = 0; i < sectors.Count; i++)
         {
             var cell = cells[i];
 

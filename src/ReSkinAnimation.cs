@@ -11,7 +11,8 @@ public class ReSkinAnimation : MonoBehaviour {
         var sprites = Resources.LoadAll<Sprite>("Characters/" + spriteSheetName);
         var spriteRenderers = GetComponentsInChildren<SpriteRenderer>();
         foreach (var spriteRenderer in spriteRenderers) {
-            // A renderer with no sprite assigned throws here.
+            // A renderer with no sprite assigned is skipped.
+            if (!spriteRenderer.sprite) continue;
             var spriteName = spriteRenderer.sprite.name;
             var newSprite = Array.Find(sprites, item => item.name == spriteName);
             // Sprites missing from the sheet keep the animated one.

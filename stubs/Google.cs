@@ -1,6 +1,6 @@
 // Stand-in for Google's Mobile Ads and Play Games plug-ins: no network and no store. An ad is loaded as
 // soon as it is requested; showing one notes it in Engine.Shown and closes it at once, as if the player
-// dismissed it. Play Games keeps the achievement steps per id and always answers true.
+// dismissed it. An interstitial object shows once and loads no more after that. Play Games keeps the achievement steps per id and always answers true.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
@@ -56,7 +56,7 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
-        bool loaded;
+        bool loaded, used;
 
         public event EventHandler<EventArgs> OnAdClosed;
 
@@ -64,13 +64,14 @@ namespace GoogleMobileAds.Api
         {
         }
 
-        public void LoadAd(AdRequest request) => loaded = true;
+        public void LoadAd(AdRequest request) => loaded = !used;
         public bool IsLoaded() => loaded;
 
         public void Show()
         {
             if (!loaded) return;
             loaded = false;
+            used = true;
             Engine.Shown.Add("Interstitial ad shown");
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }

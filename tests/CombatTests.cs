@@ -243,5 +243,10 @@ public class CombatTests
         bots[0].SetWeapon();
         Assert.Equal(2, bots[0].WeaponStage);
         Assert.Contains(all[2].WeaponType(false), new[] {Weapon.WeaponType.Pistol, Weapon.WeaponType.Shotgun});
+
+        // The last stage grants from the whole list.
+        (bots[1].WeaponStages, bots[1].WeaponStage) = (new[] {Weapon.WeaponType.Sniper}, 0);
+        bots[1].SetWeapon();
+        Assert.Equal(Weapon.WeaponType.Sniper, all[1].WeaponType(false));
     }
 }

@@ -65,6 +65,11 @@ public class InventoryTests
         Do("click ChangeWeapon");
         Assert.Equal(0, p.ActiveWeaponSlot);
         Assert.Equal("First slot", Text("SlotName2"));
+
+        // A slot set to ignore taps does not switch.
+        Object.FindObjectsOfType<UI.PlayerWeapon>().ToList().ForEach(s => s.handleClicks = false);
+        Do("click Slot2");
+        Assert.Equal(0, p.ActiveWeaponSlot);
     }
 
     [Fact]

@@ -134,7 +134,9 @@ public class ServicesTests
 
         var game = Controller.Game.Instance;
         Assert.True(Player.Suffer(999));
+        MessageManager.Dispatch(UI.Battle.Event.TogglePause);
         Do("click Restart");
+        Assert.Equal(1, Time.timeScale);
         Assert.NotSame(game, Controller.Game.Instance);
         Assert.Equal(Model.Game.GameState.Play, Controller.Game.Instance.GameModel.State);
         Assert.Equal(0, Lines("Result"));
@@ -219,6 +221,10 @@ public class ServicesTests
         PlayerPrefs.SetInt("roundsPlayedCount", 1);
         Player.Suffer(999);
         Engine.Run(1.1f);
+        Assert.Empty(Engine.Shown);
+        SceneManager.LoadScene("Menu");
+        Engine.Frame();
+        Do("click Play");
         Assert.Empty(Engine.Shown);
 
         // The next start keeps the purchase: no ad before the round, no banner in it.

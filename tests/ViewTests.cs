@@ -133,12 +133,13 @@ public class ViewTests
         var flash = Object.FindObjectsOfType<Image>().Single(i => i.name == "DamageFlash");
         var steps = new List<int>();
         flash.GetComponent<SA>().OnStepComplete.AddListener(steps.Add);
+        flash.GetComponent<SA>().OnComplete.AddListener(() => steps.Add(-1));
         MessageSystem.MessageManager.Dispatch(Controller.Player.Event.SectorDamageReceived);
         Engine.Frame();
         Assert.Equal(0.278f, flash.color.a, 0.01);
         Engine.Run(0.45f);
         Assert.True(blood);
-        Assert.Equal(new[] {0, 1}, steps);
+        Assert.Equal(new[] {0, 1, -1}, steps);
         Assert.Equal(0, flash.color.a);
         Engine.Run(0.1f);
         Assert.False(blood);
@@ -233,6 +234,13 @@ public class ViewTests
         Assert.InRange(Spawned().Count, 2, 4);
         Strike((Team.Left, 6)).Init(5);
         Assert.Empty(Spawned());
+        // The user alone is one player, on whichever side.
+        var alone = Strike((Team.Left, 1), (Team.Right, 1));
+        for (var i = 1; i <= 4; i++)
+        {
+            alone.Init(0);
+            Assert.Equal(i, Spawned().Count);
+        }
     }
 
     static PointerEventData At(float x, float y) => new PointerEventData {position = new Vector2(x, y)};

@@ -75,7 +75,8 @@ namespace ADS {
             print("ADS is not disabled, asking to show a banner");
             var id = adsBanner;
 
-            // Each call makes a new banner without destroying the one before it.
+            // A banner from an earlier call is destroyed before the new one is made.
+            HideBanner();
             bannerView = new BannerView(id, AdSize.Banner, AdPosition.Bottom);
 
             AdRequest request = new AdRequest.Builder().Build();
@@ -94,9 +95,14 @@ namespace ADS {
 
         [Subscribe]
         public void OnAdsWatcherChange(IAP.AdsWatcher watcher) {
-            // Removes a banner already on screen once ads are turned off.
+            // Removes a banner already on screen, and a loaded interstitial, once ads are turned
+            // off.
             if (watcher.isAdsDisabled && bannerView != null) {
                 bannerView.Destroy();
+            }
+            if (watcher.isAdsDisabled && interstitial != null) {
+                interstitial.Destroy();
+                interstitial = null;
             }
         }
 
@@ -107,8 +113,7 @@ namespace ADS {
 
             var id = adsInterstitial;
             interstitial = new InterstitialAd(id);
-            // Closing the ad triggers a reload, so one interstitial object is reused for the whole
-            // session.
+            // An interstitial shows once: closing it destroys it and requests a new one.
             interstitial.OnAdClosed += HandleOnAdClosed;
 
             AdRequest request = new AdRequest.Builder().Build();
@@ -158,10 +163,10 @@ namespace ADS {
         public void HandleOnAdClosed(object sender, EventArgs eventArgs) {
             print("onInterstitialClosed");
 
-            // Loads the next ad before reporting back, so it can be ready for the next
+            // Requests the next ad before reporting back, so it can be ready for the next
             // TryShowInterstitial.
-            AdRequest request = new AdRequest.Builder().Build();
-            interstitial.LoadAd(request);
+            interstitial.Destroy();
+            RequestInterstitial();
 
             OnInterstitialDone();
         }

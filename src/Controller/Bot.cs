@@ -56,7 +56,7 @@ namespace Controller
                 WeaponStage++;
                 // Past the end of WeaponStages the stage keeps counting up, but no weapon is
                 // given.
-                if (WeaponStage < WeaponStages.Length)
+                if (WeaponStage <= WeaponStages.Length)
                 {
                     character.PickupItem(
                         new InventoryItem(

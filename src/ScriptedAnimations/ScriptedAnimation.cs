@@ -74,6 +74,7 @@ namespace ScriptedAnimations
             // After the last step the value snaps back to InitialValue, not to the last step's
             // End.
             OnValueChange.Invoke(InitialValue);
+            OnComplete.Invoke();
 
             Running = null;
         }

@@ -47,7 +47,9 @@ namespace UI
                     ToggleMap();
                     break;
                 case Event.Restart:
-                    // Restart reloads the scene by name, so the scene must stay named "Battle".
+                    // Restart reloads the scene by name, so the scene must stay named "Battle". A
+                    // restart from the pause screen must not start the new battle paused.
+                    Time.timeScale = 1;
                     SceneManager.LoadScene("Battle");
                     break;
                 case Event.ToggleLootInterface:

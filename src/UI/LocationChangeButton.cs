@@ -119,7 +119,7 @@ namespace UI
             Markers = FindObjectsOfType<LocationChange>();
             var player = Controller.Game.Instance != null ? Controller.Game.Instance.Player() : null;
             var map = Model.Game.instance != null ? Model.Game.instance.Map : null;
-            var NextSectors = new List<Sector>();
+            NextSectors = new List<Sector>();
             if (map != null && player != null)
             {
                 var sector = map.Sectors.Find(s => s.id == player.sector);

@@ -73,6 +73,7 @@ namespace UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
+            if (!handleClicks) return;
             var player = Controller.Game.Instance.Player();
 
             // Tapping an inactive slot switches slots. Tapping the active slot reloads.

@@ -89,7 +89,13 @@ namespace View
 
             List<Model.Character> allCharacters = Model.Game.instance.Characters;
             Model.Character playerCharacter = allCharacters.Find(c => c.isPlayer);
-            if (playerCharacter == null) yield break;
+            if (playerCharacter == null)
+            {
+                // The old scene is gone, so nothing counts as loaded and later loads may run.
+                this.loading = loaded = false;
+                loadedLocationName = null;
+                yield break;
+            }
 
             string sceneName = CurrentLocationName();
             var loading = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);

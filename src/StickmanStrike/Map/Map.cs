@@ -45,7 +45,8 @@ namespace StickmanStrike.Map
                     return;
                 }
 
-                var isLeftStartsFirst = LocalUtils.RandomEnumValue<Team>() == Team.Left;
+                // With no one on the right, the user starts on the left.
+                var isLeftStartsFirst = LocalUtils.RandomEnumValue<Team>() == Team.Left || rightCount == 0;
                 var leftPositions = leftSet.Positions.Shuffle().ToArray();
                 var rightPositions = rightSet.Positions.Shuffle().ToArray();
 
