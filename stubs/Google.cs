@@ -1,6 +1,7 @@
 // Stand-in for Google's Mobile Ads and Play Games plug-ins: no network and no store. An ad is loaded as
 // soon as it is requested; showing one notes it in Engine.Shown and closes it at once, as if the player
-// dismissed it. An interstitial object shows once and loads no more after that. Play Games keeps the achievement steps per id and always answers true.
+// dismissed it. An interstitial object shows once and loads no more after that. Play Games keeps the
+// achievement steps per id and always answers true.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
