@@ -72,16 +72,16 @@ namespace Model
             // random name.
             for (var i = 0; i < charactersCount; i++)
             {
-                var t = new Character(ctx);
+                var character = new Character(ctx);
                 if (!playerSpawned)
                 {
-                    t.isPlayer = true;
+                    character.isPlayer = true;
                     playerSpawned = true;
-                    t.name = User.Instance != null ? User.Instance.Nickname : "YOURNICKNAME";
+                    character.name = User.Instance != null ? User.Instance.Nickname : "YOURNICKNAME";
                 }
                 else
                 {
-                    t.name = LocalUtils.RandomElement(Bot.names);
+                    character.name = LocalUtils.RandomElement(Bot.names);
                 }
 
                 var add = false;
@@ -89,50 +89,50 @@ namespace Model
                 // sector.
                 while (!add)
                 {
-                    t.sector = Map.RandomSector();
-                    if (t.isPlayer)
+                    character.sector = Map.RandomSector();
+                    if (character.isPlayer)
                     {
                         // The player always starts in sector 15, overriding the random draw.
-                        t.sector = 15;
+                        character.sector = 15;
                     }
 
-                    t.CameFrom = LocationChange.Direction.Nowhere;
-                    var c = Characters.Where(o => o.sector == t.sector);
+                    character.CameFrom = LocationChange.Direction.Nowhere;
+                    var sectorCharacters = Characters.Where(o => o.sector == character.sector);
                     // The 0.03–0.97 range keeps everyone off the sector ends.
-                    t.position = LocalUtils.RandomFloat(0.03f, 0.97f);
-                    if (!c.Any(o => Mathf.Abs(o.position - t.position) < 0.05))
+                    character.position = LocalUtils.RandomFloat(0.03f, 0.97f);
+                    if (!sectorCharacters.Any(o => Mathf.Abs(o.position - character.position) < 0.05))
                     {
                         add = true;
                     }
                 }
 
-                Characters.Add(t);
-                CharactersAlive.Add(t);
+                Characters.Add(character);
+                CharactersAlive.Add(character);
             }
 
             var lootCount = LocalUtils.RandomInt(ctx.lootboxesCountMin, ctx.lootboxesCountMax);
             for (var i = 0; i < lootCount; i++)
             {
-                var t = new LootBox();
+                var lootBox = new LootBox();
                 var add = false;
                 while (!add)
                 {
-                    t.sector = Map.RandomSector();
-                    t.location = 0;
-                    var c = lootboxes.Where(o => o.sector == t.sector);
-                    t.position = LocalUtils.RandomFloat(0.03f, 0.97f);
+                    lootBox.sector = Map.RandomSector();
+                    lootBox.location = 0;
+                    var sectorBoxes = lootboxes.Where(o => o.sector == lootBox.sector);
+                    lootBox.position = LocalUtils.RandomFloat(0.03f, 0.97f);
                     // Boxes need only 0.01 spacing among themselves; characters need 0.05.
-                    if (!c.Any(o => Mathf.Abs(o.position - t.position) < 0.01))
+                    if (!sectorBoxes.Any(o => Mathf.Abs(o.position - lootBox.position) < 0.01))
                     {
                         add = true;
                     }
                 }
 
-                t.type = LootBox.Type.Loot;
+                lootBox.type = LootBox.Type.Loot;
                 // Each box holds exactly one item, rolled at random by InventoryItem's
                 // parameterless constructor.
-                t.inventory.items.Add(new InventoryItem());
-                lootboxes.Add(t);
+                lootBox.inventory.items.Add(new InventoryItem());
+                lootboxes.Add(lootBox);
             }
 
             // The controller's OnInit runs before State becomes Play and birth times are stamped.
@@ -159,19 +159,18 @@ namespace Model
                     ContentMoved.Add(id);
                     // Up to 5 boxes from elsewhere are moved, each respaced at least 0.01 from
                     // boxes already there.
-                    var lbs = lootboxes.Where(lb => lb.sector != player.sector || lb.location != player.location)
+                    var movedBoxes = lootboxes.Where(lb => lb.sector != player.sector || lb.location != player.location)
                         .Take(5);
-                    foreach (var lootBox in lbs)
+                    foreach (var lootBox in movedBoxes)
                     {
                         lootBox.sector = player.sector;
                         lootBox.location = player.location;
-                        var box = lootBox;
                         var add = false;
                         while (!add)
                         {
-                            var l = lootboxes.Where(o => o != box && o.sector == player.sector && player.location == o.location);
+                            var otherBoxes = lootboxes.Where(o => o != lootBox && o.sector == player.sector && player.location == o.location);
                             lootBox.position = LocalUtils.RandomFloat(0.03f, 0.97f);
-                            if (!l.Any(o => Mathf.Abs(o.position - lootBox.position) < 0.01))
+                            if (!otherBoxes.Any(o => Mathf.Abs(o.position - lootBox.position) < 0.01))
                             {
                                 add = true;
                             }
@@ -184,24 +183,23 @@ namespace Model
                 var foundCharacter = CharactersAlive.Find(c => c != player && c.sector == player.sector && c.location == player.location);
                 if (foundCharacter == null)
                 {
-                    var cs = CharactersAlive.Where(c => c != player)
+                    var candidates = CharactersAlive.Where(c => c != player)
                         .Take(player.location > 0 ? LocalUtils.RandomInt(0, 2) : LocalUtils.RandomInt(1, 5))
                         .ToList();
 
-                    foreach (var candidate in cs)
+                    foreach (var candidate in candidates)
                     {
-                        var box = candidate;
                         var add = false;
                         candidate.sector = player.sector;
                         candidate.location = player.location;
                         while (!add)
                         {
                             candidate.CameFrom = LocationChange.Direction.Nowhere;
-                            var c = cs.Where(o => o != box);
+                            var others = candidates.Where(o => o != candidate);
                             candidate.position = LocalUtils.RandomFloat(0.03f, 0.97f);
                             // Spacing is checked only within this batch, which is fine because
                             // nobody else is at this location.
-                            if (!c.Any(o => Mathf.Abs(o.position - candidate.position) < 0.05))
+                            if (!others.Any(o => Mathf.Abs(o.position - candidate.position) < 0.05))
                             {
                                 add = true;
                             }
