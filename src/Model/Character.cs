@@ -244,9 +244,9 @@ namespace Model {
             var activeConfig = activeWeapon.WeaponConfig();
 
             if (activeConfig.hasAmmo && activeWeapon.value <= 0) {
-                var hasAmmo = inventory.items.Find(i => i.type == InventoryItem.Type.Ammo && i.weaponType == activeWeapon.weaponType);
+                var ammo = inventory.items.Find(i => i.type == InventoryItem.Type.Ammo && i.weaponType == activeWeapon.weaponType);
 
-                return hasAmmo != null && hasAmmo.value > 0 ? activeWeapon.weaponType : Weapon.WeaponType.Fist;
+                return ammo != null && ammo.value > 0 ? activeWeapon.weaponType : Weapon.WeaponType.Fist;
             }
 
             return activeWeapon.weaponType;
@@ -449,10 +449,10 @@ namespace Model {
 
             // Loaded rounds live in the slot item's value, so this is the slot whose weapon
             // matches the type being fired.
-            var storedAmmo = Weapons.Find(w => w.weaponType == currentWeaponType);
+            var firedWeapon = Weapons.Find(w => w.weaponType == currentWeaponType);
 
             // Only players are limited by ammo; other characters fire and never spend rounds.
-            if (isPlayer && config.hasAmmo && storedAmmo.value < 1) {
+            if (isPlayer && config.hasAmmo && firedWeapon.value < 1) {
                 return;
             }
 
@@ -466,7 +466,7 @@ namespace Model {
             MessageManager.Dispatch<Shooting>(shoot);
 
             if (isPlayer && config.hasAmmo) {
-                storedAmmo.Spend();
+                firedWeapon.Spend();
                 Changed();
             }
 
@@ -477,9 +477,9 @@ namespace Model {
             // switch to the next slot, but only if that weapon needs no ammo or still has loaded
             // rounds.
             if (isPlayer && weaponConfig.hasAmmo && weaponCurrent.value <= 0) {
-                var hasAmmo = inventory.items.Find(i => i.type == InventoryItem.Type.Ammo && i.weaponType == weaponCurrent.weaponType);
+                var ammo = inventory.items.Find(i => i.type == InventoryItem.Type.Ammo && i.weaponType == weaponCurrent.weaponType);
 
-                if (hasAmmo != null && hasAmmo.value > 0) {
+                if (ammo != null && ammo.value > 0) {
                     Reload();
                 } else {
                     var nextConfig = Controller.Game.Instance.GetWeaponConfig(Weapons[(ActiveWeaponSlot + 1) % Weapons.Count].weaponType);

@@ -16,11 +16,11 @@ namespace UI
             if (!c.isPlayer)
                 return;
             var medkitItem = c.inventory.items.Find(i => i.type == Model.InventoryItem.Type.Medkit && i.value > 0);
-            // isHealing is true when a medkit is usable and healing is not underway, and it
-            // selects IfNotHealing.
-            var isHealing = !c.isHealing && medkitItem != null;
+            // A heal can start when a medkit is usable and no heal is underway; that selects
+            // IfNotHealing.
+            var canHeal = !c.isHealing && medkitItem != null;
 
-            (isHealing ? IfNotHealing: IfHealing).Invoke();
+            (canHeal ? IfNotHealing: IfHealing).Invoke();
         }
     }
 }

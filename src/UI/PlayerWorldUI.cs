@@ -25,18 +25,17 @@ namespace UI
 
         void Update()
         {
-            var disable = type == Type.LootInterface && !Battle.ShowLootInterface;
-            // Both "enable" and "disable" mean hide here. Without a player view, the children stay
-            // hidden.
-            var enable = true;
+            var lootHidden = type == Type.LootInterface && !Battle.ShowLootInterface;
+            // Without a player view, the children stay hidden.
+            var tooFar = true;
             if (View.Location.Instance != null && View.Location.Instance.playerView != null)
             {
-                enable = (View.Location.Instance.playerView.transform.position - transform.position).magnitude > showDistance;
+                tooFar = (View.Location.Instance.playerView.transform.position - transform.position).magnitude > showDistance;
             }
 
             // Toggles only when the current state disagrees, so children are not reset every
             // frame.
-            if (active == (enable || disable))
+            if (active == (tooFar || lootHidden))
             {
                 SetActiveForChildren(!active);
             }
