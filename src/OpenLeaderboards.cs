@@ -23,7 +23,7 @@ public class OpenLeaderboards : MessagingBehaviour, IPointerClickHandler
     }
 
     [Subscribe]
-    public void OnAchievementNamagerChanged(AchievementsManager m)
+    public void OnAchievementsManagerChanged(AchievementsManager m)
     {
         var img = GetComponent<Image>();
         if (img != null)

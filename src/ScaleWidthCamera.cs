@@ -13,8 +13,8 @@ public class ScaleWidthCamera : MonoBehaviour {
         }
         // Keeps targetWidth pixels visible across the screen: a 1280x720 screen at 640 gives 360,
         // then size 1.8 at 100 pixels per unit.
-        var orthographicSizetoHitTargetWidth = Mathf.RoundToInt((float) targetWidth / Screen.width * Screen.height);
-        cam.orthographicSize = orthographicSizetoHitTargetWidth / pixelsToUnits / 2;
+        var targetHeight = Mathf.RoundToInt((float) targetWidth / Screen.width * Screen.height);
+        cam.orthographicSize = targetHeight / pixelsToUnits / 2;
 
     }
 }

@@ -98,8 +98,8 @@ namespace View
             }
 
             string sceneName = CurrentLocationName();
-            var loading = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
-            yield return loading;
+            var sceneLoad = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+            yield return sceneLoad;
 
             // New objects go to the active scene, so it must be set before the views below are
             // instantiated.

@@ -82,7 +82,7 @@ namespace UI.RateUs
             {
                 case RateUsAction.Type.SetRating:
                     Rating = a.value;
-                    SetStartByRating();
+                    SetStarsByRating();
                     break;
                 case RateUsAction.Type.Rate:
                     SendRate();
@@ -95,7 +95,7 @@ namespace UI.RateUs
             }
         }
 
-        private void SetStartByRating()
+        private void SetStarsByRating()
         {
             // Stars with an index below Rating are shown. A rating of 3 shows the first three.
             for (int i = 0; i < Stars.Length; i++)
