@@ -1,4 +1,3 @@
-using System;
 using Model;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,8 +9,6 @@ namespace UI {
         public Text HP;
 
         public Text MedkitCount;
-
-        static Predicate<Model.InventoryItem> all;
 
         [MessageSystem.Subscribe]
         public void OnCharacterChanged(Character character) {

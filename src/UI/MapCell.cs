@@ -124,7 +124,7 @@ namespace UI
             this.Pointer.anchoredPosition = Vector2.Lerp(left.anchoredPosition, right.anchoredPosition, pos);
 
             Quaternion q = this.Pointer.localRotation;
-            q.z = 0 + ((player.direction.x >= 0) ? 180 : 0);
+            q.z = (player.direction.x >= 0) ? 180 : 0;
             this.Pointer.localRotation = q;
         }
 

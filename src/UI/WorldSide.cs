@@ -20,8 +20,8 @@ namespace UI
                 return;
             }
 
-            // Looked up again at each day start because borders change with the location; the
-            // first border of the matching type wins.
+            // Looked up again at each location change, because borders change with the location;
+            // the first border of the matching type wins.
             Border = FindObjectsOfType<LocationBorder>().ToList().Find(b => b.type == this.Type);
 
             if (Border != null)
