@@ -6,7 +6,7 @@ using Xunit;
 using Item = Model.InventoryItem;
 using W = Model.Weapon.WeaponType;
 
-/// <summary>Jobs 6 to 8: weapon slots and ammo, heal and jump, loot.</summary>
+/// <summary>Weapon slots and ammo, heal and jump, loot.</summary>
 public class InventoryTests
 {
     /// <summary>Battle past its start timeout, with the bots' minds off so nobody shoots the player.</summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 9 to 12: waves and the zone, travel, the map, compass and camera.</summary>
+/// <summary>Waves and the zone, travel, the map, compass and camera.</summary>
 public class MapTests
 {
     static Controller.Game Game => Controller.Game.Instance;

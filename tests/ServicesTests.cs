@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 13 to 17: round end, battle controls, achievements and leaderboards, ads, rate us.</summary>
+/// <summary>Round end, battle controls, achievements and leaderboards, ads, rate us.</summary>
 public class ServicesTests
 {
     static void Do(string command) => Assert.Equal("", Program.Command(command));
