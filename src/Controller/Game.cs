@@ -222,7 +222,7 @@ namespace Controller
         }
 
         [ContextMenu("Test")]
-        public void ChangeSectorForPlayer()
+        public void PrintMap()
         {
             GameModel.Map.PrintAllMaps();
         }
