@@ -39,8 +39,7 @@ namespace ADS {
 
             // The Android app and unit ids are used on every platform; the iOS fields are not
             // read.
-            var id = androidApp;
-            MobileAds.Initialize(id);
+            MobileAds.Initialize(androidApp);
 
             RequestInterstitial();
         }
@@ -73,11 +72,9 @@ namespace ADS {
             }
 
             print("ADS is not disabled, asking to show a banner");
-            var id = adsBanner;
-
             // A banner from an earlier call is destroyed before the new one is made.
             HideBanner();
-            bannerView = new BannerView(id, AdSize.Banner, AdPosition.Bottom);
+            bannerView = new BannerView(adsBanner, AdSize.Banner, AdPosition.Bottom);
 
             AdRequest request = new AdRequest.Builder().Build();
             bannerView.LoadAd(request);
@@ -111,8 +108,7 @@ namespace ADS {
                 return;
             }
 
-            var id = adsInterstitial;
-            interstitial = new InterstitialAd(id);
+            interstitial = new InterstitialAd(adsInterstitial);
             // An interstitial shows once: closing it destroys it and requests a new one.
             interstitial.OnAdClosed += HandleOnAdClosed;
 

@@ -24,9 +24,8 @@ namespace UI
                 // With a waveTime of 120 and a close 100 seconds ago, 20 seconds remain and the
                 // text turns red.
                 float timeLeft = Game.Instance.waveTime - (Time.time - location.LastCloseTime);
-                string timeSpan = LocalUtils.MinSec(timeLeft);
                 Text.color = timeLeft > 30 ? Color.white : Color.red;
-                Text.text = timeSpan;
+                Text.text = LocalUtils.MinSec(timeLeft);
 
                 if (BG != null)
                 {

@@ -75,10 +75,8 @@ namespace View
 
                 if (anyLC != null)
                 {
-                    float xPosition = Location.worldPositionToModel(anyLC.transform.position,
+                    character.position = Location.worldPositionToModel(anyLC.transform.position,
                         character.sector, character.location);
-
-                    character.position = xPosition;
                 }
                 character.CameFrom = LocationChange.Direction.Nowhere;
             }
