@@ -218,7 +218,7 @@ namespace UnityEngine
                     Send(b, "OnDisable");
                 }
                 if (b.awoken) Send(b, "OnDestroy");
-                coroutines.Where(c => c.owner == b).ToList().ForEach(c => c.done = true);
+                (b as MonoBehaviour)?.StopAllCoroutines();
             }
             obj.destroyed = true;
             if (obj is Component component && !(obj is Transform)) component.gameObject.components.Remove(component);
